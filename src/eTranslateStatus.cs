@@ -1,0 +1,13 @@
+namespace EvvaRia.Bimface
+{
+    /// <summary>
+    /// 转换结果状态
+    /// </summary>
+    public enum eTranslateStatus
+    {
+        /// <summary>
+        /// Implicit values: Success is 0 and ProcessingStatus is 1. Reordering would change them.
+        /// </summary>
+        Success, ProcessingStatus
+    }
+}
