@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace EvvaRia.Bimface
 {
     /// <summary>
@@ -21,5 +23,26 @@ namespace EvvaRia.Bimface
         /// dwg图纸转换的图片样式
         /// </summary>
         Picture = 1
+    }
+
+    /// <summary>
+    /// RVT转换配置
+    /// </summary>
+    public class RvtModelConfig
+    {
+        /// <summary>
+        /// 转换时是否添加材质，真实样式为true
+        /// </summary>
+        public bool texture { get; set; }
+
+        /// <summary>
+        /// 获取转换配置的数据字典
+        /// </summary>
+        public virtual Dictionary<string, object> GetJsonDic()
+        {
+            var dic = new Dictionary<string, object>();
+            dic.Add("texture", texture);
+            return dic;
+        }
     }
 }

@@ -6,6 +6,7 @@ using System.IO;
 using System.Text;
 using System.Web.UI;
 using System.Net;
+using System.Configuration;
 
 namespace EvvaRia
 {
@@ -62,15 +63,29 @@ namespace EvvaRia
 
 
         /// <summary>
+        /// 服务端地址，取调用方appSettings的BimfaceApiHost和BimfaceFileHost。每次读取时取值，
+        /// 所以各部分的静态字段无论以何顺序初始化都能读到
+        /// </summary>
+        private static string ApiHost
+        {
+            get { return ConfigurationManager.AppSettings["BimfaceApiHost"] ?? @"https://api.bimface.com"; }
+        }
+
+        private static string FileHost
+        {
+            get { return ConfigurationManager.AppSettings["BimfaceFileHost"] ?? @"https://file.bimface.com"; }
+        }
+
+        /// <summary>
         /// 获取服务端接口URL
         /// </summary>
-        private const string _accesstokenurl = @"https://api.bimface.com/oauth2/token";
+        private static readonly string _accesstokenurl = ApiHost + @"/oauth2/token";
 
-        private const string _fileDeleteUrl = @"https://file.bimface.com/file";
+        private static readonly string _fileDeleteUrl = FileHost + @"/file";
 
-        private const string _integrateDeleteUrl = @"https://api.bimface.com/integrate";
+        private static readonly string _integrateDeleteUrl = ApiHost + @"/integrate";
 
-        private const string _compareDeleteUrl = @"https://api.bimface.com/v2/compare";
+        private static readonly string _compareDeleteUrl = ApiHost + @"/v2/compare";
 
 
         /// <summary>
@@ -94,6 +109,9 @@ namespace EvvaRia
         {
             HttpWebRequest accesstokenRequest = (HttpWebRequest)WebRequest.Create(_accesstokenurl);
             accesstokenRequest.Method = "POST";
+            // The sign-in sends no body; Mono leaves the Content-Length out unless it is set, and
+            // servers then refuse the POST with 411.
+            accesstokenRequest.ContentLength = 0;
 
             // The token endpoint is authorised with the app key and secret; every other request
             // here uses the access token.
@@ -264,7 +282,7 @@ namespace EvvaRia
 
             string requestString = new Bimface.JsonWebHelper().ObjectToJson(getAllComponentIds.GetJsonDic());
 
-            string url = string.Format("https://api.bimface.com/data/v2/files/{0}/elementIds", fileid);
+            string url = string.Format(ApiHost + "/data/v2/files/{0}/elementIds", fileid);
 
             HttpWebRequest readComponentRequest = (HttpWebRequest)WebRequest.Create(url);
             readComponentRequest.Method = "GET";
@@ -311,7 +329,7 @@ namespace EvvaRia
 
             string requestString = new Bimface.JsonWebHelper().ObjectToJson(propertyFilter.GetJsonDic());
 
-            string url = string.Format("https://api.bimface.com/data/v2/files/{0}/elements", fileId);
+            string url = string.Format(ApiHost + "/data/v2/files/{0}/elements", fileId);
             // bool.ToString yields "True" or "False"; null leaves the parameter out and the
             // service applies its own default.
             if (includeOverrides != null)
@@ -381,7 +399,7 @@ namespace EvvaRia
 
             string requestString = new Bimface.JsonWebHelper().ObjectToJson(propertyFilter.GetJsonDic());
 
-            string url = string.Format("https://api.bimface.com/data/v2/files/{0}/elements", fileId);
+            string url = string.Format(ApiHost + "/data/v2/files/{0}/elements", fileId);
             // As above, this yields "True" or "False", and the parameter is omitted when null.
             if (includeOverrides != null)
                 url += "?includeOverrides=" + includeOverrides.ToString();
@@ -428,7 +446,7 @@ namespace EvvaRia
         /// <summary>
         /// Starting a conversion (PUT) and reading its status (GET) both use this one endpoint.
         /// </summary>
-        private const string _translateUrl = @"https://api.bimface.com/translate";
+        private static readonly string _translateUrl = ApiHost + @"/translate";
 
         /// <summary>
         /// 转换DWG模型
@@ -714,12 +732,12 @@ namespace EvvaRia
     /// </summary>
     public partial class BimfaceClient
     {
-        private const string _normalUploadUrl = @"https://file.bimface.com/upload";
-        private const string _policyUploadUrl = @"https://file.bimface.com/upload/policy";
+        private static readonly string _normalUploadUrl = FileHost + @"/upload";
+        private static readonly string _policyUploadUrl = FileHost + @"/upload/policy";
         /// <summary>
         /// {0} is the project id, filled in by GetFileUploadPolicy.
         /// </summary>
-        private const string _policyUrl = @"https://api.bimface.com/bdfs/data/v1/projects/{0}/fileItems/policy";
+        private static readonly string _policyUrl = ApiHost + @"/bdfs/data/v1/projects/{0}/fileItems/policy";
 
         /// <summary>
         /// 上传文件，文件不大于10Mb
@@ -1064,6 +1082,6 @@ namespace EvvaRia
         /// <summary>
         /// 获取View Token
         /// </summary>
-        private const string _viewtokenurl = @"https://api.bimface.com/view/token";
+        private static readonly string _viewtokenurl = ApiHost + @"/view/token";
     }
 }
