@@ -28,6 +28,7 @@ namespace EvvaRia.Bimface.Tests
 
         private readonly StringWriter _log = new StringWriter();
         private readonly BimfaceServer _server;
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
         protected readonly string AppKey = Guid.NewGuid().ToString("N");
         protected readonly BimfaceClient Client;
 
@@ -36,6 +37,7 @@ namespace EvvaRia.Bimface.Tests
             int port = new Uri(ConfigurationManager.AppSettings["BimfaceApiHost"]).Port;
             _server = new BimfaceServer(AppKey, "secret", port, TextWriter.Synchronized(_log));
             _server.Start();
+            Directory.CreateDirectory(_folder);
             Client = BimfaceClient.GetClient(AppKey, "secret");
         }
 
@@ -49,9 +51,7 @@ namespace EvvaRia.Bimface.Tests
 
         protected string WriteFile(string content, string name = "model.json")
         {
-            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            string path = Path.Combine(folder, name);
+            string path = Path.Combine(_folder, name);
             File.WriteAllText(path, content);
             return path;
         }
@@ -77,6 +77,7 @@ namespace EvvaRia.Bimface.Tests
         public void Dispose()
         {
             _server.Stop();
+            Directory.Delete(_folder, true);
         }
     }
 }
