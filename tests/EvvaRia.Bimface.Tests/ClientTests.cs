@@ -71,9 +71,7 @@ namespace EvvaRia.Bimface.Tests
             Assert.Equal(2, Requests("GET /bdfs/data/v1/projects/10000000001177/fileItems/policy").Length);
             Assert.Equal(2, Requests("POST /oss/upload -> success").Length);
             // The stored bytes are the model whole: its translation lists every element.
-            Client.TranslateOther3D(secondId);
-            Client.GetTranslateStatus(secondId);
-            Assert.Equal(new[] { "e1", "e2", "e3" }, Client.GetAllComponentIds(secondId));
+            Assert.Equal(new[] { "e1", "e2", "e3" }, Client.GetAllComponentIds(Translated(secondId)));
         }
     }
 
@@ -191,10 +189,8 @@ namespace EvvaRia.Bimface.Tests
         {
             long fileId = Upload();
             Assert.Equal(eResultCode.FileHasNotTranslated, CodeOf(() => Client.GetAllComponentIds(fileId)));
-            Client.TranslateRvt(fileId, eRvtTranslateStyle.Render);
-            Client.GetTranslateStatus(fileId);
 
-            Assert.Equal(new[] { "e1", "e2", "e3" }, Client.GetAllComponentIds(fileId));
+            Assert.Equal(new[] { "e1", "e2", "e3" }, Client.GetAllComponentIds(Translated(fileId)));
         }
 
         [Fact]

@@ -61,12 +61,19 @@ namespace EvvaRia.Bimface.Tests
             return Client.UploadFileGeneral(WriteFile(content)).fileId.Value;
         }
 
-        protected long UploadTranslated()
+        /// <summary>
+        /// Translates the file and reads its status once, which ends the stand-in's translation.
+        /// </summary>
+        protected long Translated(long fileId)
         {
-            long fileId = Upload();
             Client.TranslateRvt(fileId, eRvtTranslateStyle.Render);
             Client.GetTranslateStatus(fileId);
             return fileId;
+        }
+
+        protected long UploadTranslated()
+        {
+            return Translated(Upload());
         }
 
         protected static eResultCode CodeOf(Action call)
