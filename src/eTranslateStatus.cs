@@ -6,8 +6,9 @@ namespace EvvaRia.Bimface
     public enum eTranslateStatus
     {
         /// <summary>
-        /// Implicit values: Success is 0 and ProcessingStatus is 1. Reordering would change them.
+        /// Implicit values: Success is 0, ProcessingStatus is 1 and Failed is 2. Reordering would
+        /// change them.
         /// </summary>
-        Success, ProcessingStatus
+        Success, ProcessingStatus, Failed
     }
 }

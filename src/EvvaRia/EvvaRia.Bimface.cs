@@ -483,7 +483,7 @@ namespace EvvaRia
             else if (result.status == "processing")
                 return Bimface.eTranslateStatus.ProcessingStatus;
             else
-                return Bimface.eTranslateStatus.Success;
+                return Bimface.eTranslateStatus.Failed;
         }
 
         /// <summary>
@@ -519,7 +519,7 @@ namespace EvvaRia
             else if (result.status == "processing")
                 return Bimface.eTranslateStatus.ProcessingStatus;
             else
-                return Bimface.eTranslateStatus.Success;
+                return Bimface.eTranslateStatus.Failed;
         }
 
         /// <summary>
@@ -554,7 +554,7 @@ namespace EvvaRia
             else if (result.status == "processing")
                 return Bimface.eTranslateStatus.ProcessingStatus;
             else
-                return Bimface.eTranslateStatus.Success;
+                return Bimface.eTranslateStatus.Failed;
         }
 
         /// <summary>
@@ -606,7 +606,7 @@ namespace EvvaRia
             else if (result.status == "processing")
                 return Bimface.eTranslateStatus.ProcessingStatus;
             else
-                return Bimface.eTranslateStatus.Success;
+                return Bimface.eTranslateStatus.Failed;
         }
 
         /// <summary>

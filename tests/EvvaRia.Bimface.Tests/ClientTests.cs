@@ -133,6 +133,17 @@ namespace EvvaRia.Bimface.Tests
             Assert.Equal("success", Client.GetTranslateStatus(fileId).status);
             Assert.Equal(eTranslateStatus.Success, Client.GetTranslateStatusEx(fileId));
         }
+
+        [Fact]
+        public void AFailedTranslationIsReportedAsFailed()
+        {
+            long fileId = Upload("not a model");
+
+            Assert.Equal(eTranslateStatus.Failed, Client.TranslateDwgEx(fileId, eDwgTranslateStyle.Vector));
+            Assert.Equal(eTranslateStatus.Failed, Client.TranslateRvtEx(fileId, eRvtTranslateStyle.Real));
+            Assert.Equal(eTranslateStatus.Failed, Client.TranslateOther3DEx(fileId));
+            Assert.Equal(eTranslateStatus.Failed, Client.GetTranslateStatusEx(fileId));
+        }
     }
 
     public class ViewTokenTests : ServiceTest
