@@ -145,8 +145,8 @@ namespace EvvaRia.Bimface
     /// </summary>
     public enum RoomTolerance
     {
-        STRICT=0,
-        ORDINARY = 1,
-        LENIENT = 2
+        STRICT=1,
+        ORDINARY = 2,
+        LENIENT = 3
     }
 }

@@ -61,6 +61,9 @@ namespace EvvaRia.Bimface.Tests
             Assert.Empty(new FileElementsGetRequest().GetJsonDic());
             var request = new FileElementsGetRequest() { floor = "F1", paginationNo = 2 };
             Assert.Equal("{\"floor\":\"F1\",\"paginationNo\":2}", _json.ObjectToJson(request.GetJsonDic()));
+            // The service numbers the room tolerances 1 strict, 2 ordinary, 3 lenient.
+            request = new FileElementsGetRequest() { roomToleranceXY = RoomTolerance.STRICT, roomToleranceZ = RoomTolerance.LENIENT };
+            Assert.Equal("{\"roomToleranceXY\":1,\"roomToleranceZ\":3}", _json.ObjectToJson(request.GetJsonDic()));
         }
     }
 
