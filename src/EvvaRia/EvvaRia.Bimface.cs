@@ -757,7 +757,7 @@ namespace EvvaRia
             byte[] bytes = UTF8Encoding.UTF8.GetBytes(fileName);
             string base64name = Encoding.UTF8.GetString(bytes);
 
-            string requestUrl = string.Format("{0}?name={1}", _normalUploadUrl, base64name);
+            string requestUrl = string.Format("{0}?name={1}", _normalUploadUrl, Uri.EscapeDataString(base64name));
 
             HttpWebRequest uploadRequest = (HttpWebRequest)WebRequest.Create(requestUrl);
             uploadRequest.Method = "PUT";
@@ -979,7 +979,7 @@ namespace EvvaRia
 
             string base64name = fileName;
             string root = string.Format(_policyUrl, projectId);
-            string url = string.Format("{0}?name={1}&parentPath={2}", root, base64name, path);
+            string url = string.Format("{0}?name={1}&parentPath={2}", root, Uri.EscapeDataString(base64name), Uri.EscapeDataString(path));
 
             KeyValuePair<string, string> authorHeader = new Bimface.HttpHeaders().GetBasicAuthorHeader(_accesstoken);
 

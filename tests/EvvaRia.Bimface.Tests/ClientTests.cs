@@ -56,6 +56,7 @@ namespace EvvaRia.Bimface.Tests
             Assert.Equal(bytes.Length, response.length);
             Assert.Equal(md5, response.etag);
             Assert.Equal("success", response.status);
+            Assert.Equal("a&b #1+.json", Client.UploadFileGeneral(path, "a&b #1+.json").name);
         }
 
         [Fact]
@@ -72,6 +73,9 @@ namespace EvvaRia.Bimface.Tests
             Assert.Equal(2, Requests("POST /oss/upload -> success").Length);
             // The stored bytes are the model whole: its translation lists every element.
             Assert.Equal(new[] { "e1", "e2", "e3" }, Client.GetAllComponentIds(Translated(secondId)));
+
+            Client.UploadFilePolicy(path, "a&b #1+.json", null, "/x&y");
+            Assert.Single(Requests("GET /bdfs/data/v1/projects/10000000001177/fileItems/policy?name=a%26b%20%231%2B.json&parentPath=%2Fx%26y "));
         }
     }
 
