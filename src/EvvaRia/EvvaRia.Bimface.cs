@@ -7,6 +7,7 @@ using System.Text;
 using System.Web.UI;
 using System.Net;
 using System.Configuration;
+using System.Runtime.CompilerServices;
 
 namespace EvvaRia
 {
@@ -17,7 +18,7 @@ namespace EvvaRia
     {
         /// <summary>
         /// Code and Message are both looked up from the raw result string that the service returned
-        /// in its code field.
+        /// in its code field, or in an upload's status field.
         /// </summary>
         public BimfaceException(string code)
         {
@@ -220,6 +221,7 @@ namespace EvvaRia
         /// <param name="appkey"></param>
         /// <param name="appsecret"></param>
         /// <returns></returns>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static BimfaceClient GetClient(string appkey, string appsecret)
         {
             // The first call creates the list. Later calls reuse the client registered for the
@@ -803,7 +805,7 @@ namespace EvvaRia
             // A success result code is not enough; the upload's own status must also be "success".
             if (response.data.status != "success")
             {
-                throw new BimfaceException(response.code);
+                throw new BimfaceException(response.data.status);
             }
             return response.data;
         }
@@ -935,7 +937,7 @@ namespace EvvaRia
             // As with the general upload, the upload status must also be "success".
             if (response.data.status != "success")
             {
-                throw new BimfaceException(response.code);
+                throw new BimfaceException(response.data.status);
             }
 
             var ret = response.data;
