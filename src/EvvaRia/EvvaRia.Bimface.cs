@@ -615,14 +615,14 @@ namespace EvvaRia
         /// 发送转换dwg as矢量图的命令
         /// </summary>
         /// <param name="accessToken"></param>
-        /// <param name="fieldid"></param>
-        private Bimface.TranslateFileResponse TranslateDwgToVectorDrawings(string accessToken, long fieldid)
+        /// <param name="fileid"></param>
+        private Bimface.TranslateFileResponse TranslateDwgToVectorDrawings(string accessToken, long fileid)
         {
             // Vector conversion leaves config unset; the picture variant differs only by
             // config.exportDrawing = false.
             Bimface.DwgFileTranslateRequest translate = new Bimface.DwgFileTranslateRequest();
             translate.source = new Bimface.TranslateSource();
-            translate.source.fileId = fieldid;
+            translate.source.fileId = fileid;
 
             string dataString = new Bimface.JsonWebHelper().ObjectToJson(translate.GetJsonDic());
 
@@ -633,12 +633,12 @@ namespace EvvaRia
         /// 发送转换dwg as 图片的命令
         /// </summary>
         /// <param name="accessToken"></param>
-        /// <param name="fieldid"></param>
-        private Bimface.TranslateFileResponse TranslateDwgToPicture(string accessToken, long fieldid)
+        /// <param name="fileid"></param>
+        private Bimface.TranslateFileResponse TranslateDwgToPicture(string accessToken, long fileid)
         {
             Bimface.DwgFileTranslateRequest translate = new Bimface.DwgFileTranslateRequest();
             translate.source = new Bimface.TranslateSource();
-            translate.source.fileId = fieldid;
+            translate.source.fileId = fileid;
             // exportDrawing = false is what separates this request from the vector one.
             translate.config = new Bimface.DwgModelConfig();
             translate.config.exportDrawing = false;
@@ -652,15 +652,15 @@ namespace EvvaRia
         /// 发送转换rvt as Real的命令
         /// </summary>
         /// <param name="accessToken"></param>
-        /// <param name="fieldid"></param>
-        private Bimface.TranslateFileResponse TranslateRvtToRealStyle(string accessToken, long fieldid)
+        /// <param name="fileid"></param>
+        private Bimface.TranslateFileResponse TranslateRvtToRealStyle(string accessToken, long fileid)
         {
             Bimface.RvtFileTranslateRequest translate = new Bimface.RvtFileTranslateRequest();
             // texture = true is the only setting that separates Real from Render.
             translate.config = new Bimface.RvtModelConfig();
             translate.config.texture = true;
             translate.source = new Bimface.TranslateSource();
-            translate.source.fileId = fieldid;
+            translate.source.fileId = fileid;
 
             string dataString = new Bimface.JsonWebHelper().ObjectToJson(translate.GetJsonDic());
 
@@ -671,13 +671,13 @@ namespace EvvaRia
         /// 发送转换rvt as Render的命令
         /// </summary>
         /// <param name="accessToken"></param>
-        /// <param name="fieldid"></param>
-        private Bimface.TranslateFileResponse TranslateRvtToRenderStyle(string accessToken, long fieldid)
+        /// <param name="fileid"></param>
+        private Bimface.TranslateFileResponse TranslateRvtToRenderStyle(string accessToken, long fileid)
         {
             // Leaves config unset, unlike the Real style.
             Bimface.RvtFileTranslateRequest translate = new Bimface.RvtFileTranslateRequest();
             translate.source = new Bimface.TranslateSource();
-            translate.source.fileId = fieldid;
+            translate.source.fileId = fileid;
 
             string dataString = new Bimface.JsonWebHelper().ObjectToJson(translate.GetJsonDic());
 
