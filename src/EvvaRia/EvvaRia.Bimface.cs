@@ -132,7 +132,7 @@ namespace EvvaRia
             // Any result code other than "success" becomes a BimfaceException, so the token and
             // expiry only change after a successful reply.
             var response = new Bimface.JsonWebHelper().JsonToObject<Bimface.Result<Bimface.AccessTokenResponse>>(result);
-            if (response.code != "success")
+            if (response.code != Bimface.Constants.Success)
             {
                 throw new BimfaceException(response.code);
             }
@@ -193,7 +193,7 @@ namespace EvvaRia
             }
 
             var response = new Bimface.JsonWebHelper().JsonToObject<Bimface.Result<object>>(result);
-            if (response.code != "success")
+            if (response.code != Bimface.Constants.Success)
             {
 
                 throw new BimfaceException(response.code);
@@ -305,7 +305,7 @@ namespace EvvaRia
             }
 
             var response = new Bimface.JsonWebHelper().JsonToObject<Bimface.Result<List<string>>>(result);
-            if (response.code != "success")
+            if (response.code != Bimface.Constants.Success)
             {
                 throw new BimfaceException(response.code);
             }
@@ -366,7 +366,7 @@ namespace EvvaRia
             }
 
             var response = new Bimface.JsonWebHelper().JsonToObject<Bimface.Result<List<Bimface.ComponentProperty>>>(result);
-            if (response.code != "success")
+            if (response.code != Bimface.Constants.Success)
             {
                 throw new BimfaceException(response.code);
             }
@@ -430,7 +430,7 @@ namespace EvvaRia
             }
 
             var response = new Bimface.JsonWebHelper().JsonToObject<Bimface.Result<List<Bimface.ComponentProperty>>>(result);
-            if (response.code != "success")
+            if (response.code != Bimface.Constants.Success)
             {
                 throw new BimfaceException(response.code);
             }
@@ -480,9 +480,9 @@ namespace EvvaRia
         public Bimface.eTranslateStatus TranslateDwgEx(long fileid, Bimface.eDwgTranslateStyle translateStyle)
         {
             Bimface.TranslateFileResponse result = TranslateDwg(fileid, translateStyle);
-            if (result.status == "success")
+            if (result.status == Bimface.Constants.Success)
                 return Bimface.eTranslateStatus.Success;
-            else if (result.status == "processing")
+            else if (result.status == Bimface.Constants.ProcessingStatus)
                 return Bimface.eTranslateStatus.ProcessingStatus;
             else
                 return Bimface.eTranslateStatus.Failed;
@@ -516,9 +516,9 @@ namespace EvvaRia
         public Bimface.eTranslateStatus TranslateRvtEx(long fileid, Bimface.eRvtTranslateStyle translateStyle)
         {
             Bimface.TranslateFileResponse result = TranslateRvt(fileid, translateStyle);
-            if (result.status == "success")
+            if (result.status == Bimface.Constants.Success)
                 return Bimface.eTranslateStatus.Success;
-            else if (result.status == "processing")
+            else if (result.status == Bimface.Constants.ProcessingStatus)
                 return Bimface.eTranslateStatus.ProcessingStatus;
             else
                 return Bimface.eTranslateStatus.Failed;
@@ -551,9 +551,9 @@ namespace EvvaRia
         public Bimface.eTranslateStatus TranslateOther3DEx(long fileid)
         {
             Bimface.TranslateFileResponse result = TranslateOther3D(fileid);
-            if (result.status == "success")
+            if (result.status == Bimface.Constants.Success)
                 return Bimface.eTranslateStatus.Success;
-            else if (result.status == "processing")
+            else if (result.status == Bimface.Constants.ProcessingStatus)
                 return Bimface.eTranslateStatus.ProcessingStatus;
             else
                 return Bimface.eTranslateStatus.Failed;
@@ -588,7 +588,7 @@ namespace EvvaRia
             }
 
             var response = new Bimface.JsonWebHelper().JsonToObject<Bimface.Result<Bimface.TranslateFileResponse>>(result);
-            if (response.code != "success")
+            if (response.code != Bimface.Constants.Success)
             {
                 throw new BimfaceException(response.code);
             }
@@ -603,9 +603,9 @@ namespace EvvaRia
         public Bimface.eTranslateStatus GetTranslateStatusEx(long fileid)
         {
             Bimface.TranslateFileResponse result = GetTranslateStatus(fileid);
-            if (result.status == "success")
+            if (result.status == Bimface.Constants.Success)
                 return Bimface.eTranslateStatus.Success;
-            else if (result.status == "processing")
+            else if (result.status == Bimface.Constants.ProcessingStatus)
                 return Bimface.eTranslateStatus.ProcessingStatus;
             else
                 return Bimface.eTranslateStatus.Failed;
@@ -721,7 +721,7 @@ namespace EvvaRia
             // A successful reply may still report status "processing"; GetTranslateStatus reports
             // later progress.
             var response = new Bimface.JsonWebHelper().JsonToObject<Bimface.Result<Bimface.TranslateFileResponse>>(result);
-            if (response.code != "success")
+            if (response.code != Bimface.Constants.Success)
             {
                 throw new BimfaceException(response.code);
             }
@@ -797,13 +797,13 @@ namespace EvvaRia
             }
 
             var response = new Bimface.JsonWebHelper().JsonToObject<Bimface.Result<Bimface.UploadFileResponse>>(result);
-            if (response.code != "success")
+            if (response.code != Bimface.Constants.Success)
             {
                 throw new BimfaceException(response.code);
             }
 
             // A success result code is not enough; the upload's own status must also be "success".
-            if (response.data.status != "success")
+            if (response.data.status != Bimface.Constants.Success)
             {
                 throw new BimfaceException(response.data.status);
             }
@@ -930,12 +930,12 @@ namespace EvvaRia
             }
 
             var response = new Bimface.JsonWebHelper().JsonToObject<Bimface.Result<Bimface.UploadFileResponse>>(result);
-            if (response.code != "success")
+            if (response.code != Bimface.Constants.Success)
             {
                 throw new BimfaceException(response.code);
             }
             // As with the general upload, the upload status must also be "success".
-            if (response.data.status != "success")
+            if (response.data.status != Bimface.Constants.Success)
             {
                 throw new BimfaceException(response.data.status);
             }
@@ -957,7 +957,7 @@ namespace EvvaRia
             // fileId is read with .Value, so a successful response without a file id throws
             // InvalidOperationException.
             Bimface.UploadFileResponse result = UploadFilePolicy(fullFileName, fileName);
-            if (result.status != "success")
+            if (result.status != Bimface.Constants.Success)
                 return 0;
             else
                 return result.fileId.Value;
@@ -1002,7 +1002,7 @@ namespace EvvaRia
             // The returned policy supplies host, objectKey, policy, accessId, signature and
             // callbackBody for the form upload.
             var response = new Bimface.JsonWebHelper().JsonToObject<Bimface.Result<Bimface.UploadFilePolicyResponse>>(result);
-            if (response.code != "success")
+            if (response.code != Bimface.Constants.Success)
             {
                 throw new BimfaceException(response.code);
             }
@@ -1064,7 +1064,7 @@ namespace EvvaRia
             }
 
             var response = new Bimface.JsonWebHelper().JsonToObject<Bimface.Result<string>>(result);
-            if (response.code != "success")
+            if (response.code != Bimface.Constants.Success)
             {
                 throw new BimfaceException(response.code);
             }
