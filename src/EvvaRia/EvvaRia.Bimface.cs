@@ -859,8 +859,8 @@ namespace EvvaRia
             // With buffering off, the body streams straight out, so ContentLength must be set
             // before GetRequestStream and must equal the exact byte count written.
             request.AllowWriteStreamBuffering = false;
-            // -1 disables the timeout, so a long upload of a large file is not cut off.
-            request.Timeout = -1;
+            // Timeout.Infinite disables the timeout, so a long upload of a large file is not cut off.
+            request.Timeout = System.Threading.Timeout.Infinite;
             // Worked total: seven text fields give 8 begin boundaries, plus the seven text parts,
             // the file header, the file length and the end boundary. With a 20-character boundary,
             // each begin boundary is 24 bytes and the end boundary is 28.
