@@ -17,8 +17,7 @@ namespace EvvaRia.Bimface
             string AuthorInfo = string.Format("{0}:{1}", AppKey, AppSecret);
             string Base64AuthorInfo = AuthorInfo.EncryptByBase64();
             string AuthorValue = string.Format("Basic {0}", Base64AuthorInfo);
-            var AuthorHeader = new KeyValuePair<string, string>("Authorization", AuthorValue);
-            return AuthorHeader;
+            return new KeyValuePair<string, string>("Authorization", AuthorValue);
         }
 
         /// <summary>
@@ -30,8 +29,7 @@ namespace EvvaRia.Bimface
         {
             // The token is placed as is, with no encoding, after the scheme word.
             string AuthorInfo = string.Format("bearer {0}", accesstoken);
-            var AuthorHeader = new KeyValuePair<string, string>("Authorization", AuthorInfo);
-            return AuthorHeader;
+            return new KeyValuePair<string, string>("Authorization", AuthorInfo);
         }
     }
 }

@@ -41,8 +41,7 @@ namespace EvvaRia.Bimface
                 jsonConverter.MaxJsonLength = int.MaxValue;
                 // Any serialization failure, such as a circular reference, gives an empty string
                 // instead of throwing.
-                var jsonString = jsonConverter.Serialize(obj);
-                return jsonString;
+                return jsonConverter.Serialize(obj);
             }
             catch { return ""; }
         }

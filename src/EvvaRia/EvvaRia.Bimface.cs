@@ -756,10 +756,7 @@ namespace EvvaRia
                 fileName = fileInfo.Name;
             }
 
-            byte[] bytes = UTF8Encoding.UTF8.GetBytes(fileName);
-            string base64name = Encoding.UTF8.GetString(bytes);
-
-            string requestUrl = string.Format("{0}?name={1}", _normalUploadUrl, Uri.EscapeDataString(base64name));
+            string requestUrl = string.Format("{0}?name={1}", _normalUploadUrl, Uri.EscapeDataString(fileName));
 
             HttpWebRequest uploadRequest = (HttpWebRequest)WebRequest.Create(requestUrl);
             uploadRequest.Method = "PUT";
@@ -940,11 +937,9 @@ namespace EvvaRia
                 throw new BimfaceException(response.data.status);
             }
 
-            var ret = response.data;
-
             #endregion
 
-            return ret;
+            return response.data;
         }
 
         /// <summary>
@@ -979,9 +974,8 @@ namespace EvvaRia
             if (string.IsNullOrEmpty(projectId)) projectId = "10000000001177";
             if (string.IsNullOrEmpty(path)) path = "/默认文件夹";
 
-            string base64name = fileName;
             string root = string.Format(_policyUrl, projectId);
-            string url = string.Format("{0}?name={1}&parentPath={2}", root, Uri.EscapeDataString(base64name), Uri.EscapeDataString(path));
+            string url = string.Format("{0}?name={1}&parentPath={2}", root, Uri.EscapeDataString(fileName), Uri.EscapeDataString(path));
 
             KeyValuePair<string, string> authorHeader = new Bimface.HttpHeaders().GetBasicAuthorHeader(_accesstoken);
 
