@@ -834,7 +834,7 @@ namespace EvvaRia
             string textFormTemplate = "Content-Disposition: form-data; name=\"{0}\"\r\n\r\n{1}\r\n";
             // The file part's header ends in a blank line, and the raw file bytes follow it
             // directly.
-            string fileTermTemplate =
+            string fileFormTemplate =
                 "Content-Disposition: form-data; name=\"{0}\"; filename=\"{1}\"\r\nContent-Type: application/octet-stream\r\n\r\n";
             // 文本参数，字段参考 Bimface.UploadFilePolicyResponse 类的字段
             var textFormDictionary = new Dictionary<string, string>
@@ -874,7 +874,7 @@ namespace EvvaRia
                 return textFormDataBytes;
             }).ToList();
             // 文件段
-            string fileFormData = string.Format(fileTermTemplate, "file", fileName);
+            string fileFormData = string.Format(fileFormTemplate, "file", fileName);
             byte[] fileFormDataBytes = Encoding.UTF8.GetBytes(fileFormData);
             contentLength += beginBoundaryBytes.Length;
             contentLength += fileFormDataBytes.Length;
