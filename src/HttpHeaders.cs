@@ -25,7 +25,7 @@ namespace EvvaRia.Bimface
         /// </summary>
         /// <param name="accesstoken"></param>
         /// <returns></returns>
-        public KeyValuePair<string, string> GetBasicAuthorHeader(string accesstoken)
+        public KeyValuePair<string, string> GetBearerAuthorHeader(string accesstoken)
         {
             // The token is placed as is, with no encoding, after the scheme word.
             string AuthorInfo = string.Format("bearer {0}", accesstoken);

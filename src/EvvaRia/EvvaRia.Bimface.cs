@@ -178,7 +178,7 @@ namespace EvvaRia
             HttpWebRequest deleteRequest = (HttpWebRequest)WebRequest.Create(url);
             deleteRequest.Method = "DELETE";
 
-            KeyValuePair<string, string> authorheader = new Bimface.HttpHeaders().GetBasicAuthorHeader(_accesstoken);
+            KeyValuePair<string, string> authorheader = new Bimface.HttpHeaders().GetBearerAuthorHeader(_accesstoken);
             deleteRequest.Headers.Add(authorheader.Key, authorheader.Value);
 
             WebResponse webresponse = deleteRequest.GetResponse();
@@ -288,7 +288,7 @@ namespace EvvaRia
 
             HttpWebRequest readComponentRequest = (HttpWebRequest)WebRequest.Create(url);
             readComponentRequest.Method = "GET";
-            KeyValuePair<string, string> authorheader = new Bimface.HttpHeaders().GetBasicAuthorHeader(_accesstoken);
+            KeyValuePair<string, string> authorheader = new Bimface.HttpHeaders().GetBearerAuthorHeader(_accesstoken);
             readComponentRequest.Headers.Add(authorheader.Key, authorheader.Value);
 
             byte[] data = UTF8Encoding.UTF8.GetBytes(requestString);
@@ -339,7 +339,7 @@ namespace EvvaRia
 
             HttpWebRequest readComponentRequest = (HttpWebRequest)WebRequest.Create(url);
             readComponentRequest.Method = "POST";
-            KeyValuePair<string, string> authorheader = new Bimface.HttpHeaders().GetBasicAuthorHeader(_accesstoken);
+            KeyValuePair<string, string> authorheader = new Bimface.HttpHeaders().GetBearerAuthorHeader(_accesstoken);
             readComponentRequest.Headers.Add(authorheader.Key, authorheader.Value);
 
             byte[] data = UTF8Encoding.UTF8.GetBytes(requestString);
@@ -408,7 +408,7 @@ namespace EvvaRia
 
             HttpWebRequest readComponentRequest = (HttpWebRequest)WebRequest.Create(url);
             readComponentRequest.Method = "POST";
-            KeyValuePair<string, string> authorheader = new Bimface.HttpHeaders().GetBasicAuthorHeader(_accesstoken);
+            KeyValuePair<string, string> authorheader = new Bimface.HttpHeaders().GetBearerAuthorHeader(_accesstoken);
             readComponentRequest.Headers.Add(authorheader.Key, authorheader.Value);
 
             byte[] data = UTF8Encoding.UTF8.GetBytes(requestString);
@@ -571,7 +571,7 @@ namespace EvvaRia
             // Status is looked up by file id only.
             string url = string.Format("{0}?fileId={1}", _translateUrl, fileid);
 
-            KeyValuePair<string, string> authorHeader = new Bimface.HttpHeaders().GetBasicAuthorHeader(_accesstoken);
+            KeyValuePair<string, string> authorHeader = new Bimface.HttpHeaders().GetBearerAuthorHeader(_accesstoken);
 
             HttpWebRequest getTranslateStatusRequest = (HttpWebRequest)WebRequest.Create(url);
             getTranslateStatusRequest.Method = "GET";
@@ -695,7 +695,7 @@ namespace EvvaRia
             // token that has already been refreshed.
             HttpWebRequest translateRequest = (HttpWebRequest)WebRequest.Create(_translateUrl);
             translateRequest.Method = "PUT";
-            KeyValuePair<string, string> authorheader = new Bimface.HttpHeaders().GetBasicAuthorHeader(accesstoken);
+            KeyValuePair<string, string> authorheader = new Bimface.HttpHeaders().GetBearerAuthorHeader(accesstoken);
             translateRequest.Headers.Add(authorheader.Key, authorheader.Value);
 
             // ContentLength must equal the number of UTF-8 bytes written below.
@@ -760,7 +760,7 @@ namespace EvvaRia
 
             HttpWebRequest uploadRequest = (HttpWebRequest)WebRequest.Create(requestUrl);
             uploadRequest.Method = "PUT";
-            KeyValuePair<string, string> authorHeader = new Bimface.HttpHeaders().GetBasicAuthorHeader(_accesstoken);
+            KeyValuePair<string, string> authorHeader = new Bimface.HttpHeaders().GetBearerAuthorHeader(_accesstoken);
             uploadRequest.Headers.Add(authorHeader.Key, authorHeader.Value);
 
             byte[] data;
@@ -977,7 +977,7 @@ namespace EvvaRia
             string root = string.Format(_policyUrl, projectId);
             string url = string.Format("{0}?name={1}&parentPath={2}", root, Uri.EscapeDataString(fileName), Uri.EscapeDataString(path));
 
-            KeyValuePair<string, string> authorHeader = new Bimface.HttpHeaders().GetBasicAuthorHeader(_accesstoken);
+            KeyValuePair<string, string> authorHeader = new Bimface.HttpHeaders().GetBearerAuthorHeader(_accesstoken);
 
             HttpWebRequest uploadFilePolicyRequest = (HttpWebRequest)WebRequest.Create(url);
             uploadFilePolicyRequest.Method = "GET";
@@ -1044,7 +1044,7 @@ namespace EvvaRia
             HttpWebRequest viewtokenRequest = (HttpWebRequest)WebRequest.Create(url);
             viewtokenRequest.Method = "GET";
 
-            KeyValuePair<string, string> authorheader = new Bimface.HttpHeaders().GetBasicAuthorHeader(_accesstoken);
+            KeyValuePair<string, string> authorheader = new Bimface.HttpHeaders().GetBearerAuthorHeader(_accesstoken);
             viewtokenRequest.Headers.Add(authorheader.Key, authorheader.Value);
 
             WebResponse webresponse = viewtokenRequest.GetResponse();
